@@ -61,8 +61,10 @@ namespace Atv32FactorySettings
             // returns 0x1F.
             return (byte)((code >> 8) & 0xFF);
         }
-        // Local mode enum
-        public enum FactorySettingsMode { ZallanexMode, OEMMode, ErrorMode };
-
     }
+}
+namespace CommunicationUtilities
+{
+    // Local mode enum
+    public enum FactorySettingsMode { ZallanexMode, OEMMode, ErrorMode };
 }

@@ -1,7 +1,6 @@
 using System;
 using DD.SysDev.Device;
 using DD.SysDev.Architecture;
-using Document.DD;
 using System.Windows.Forms;
 using DD.FM.Architecture;
 using ParametersManager.Valorizations.Attributes.Enum;

@@ -3,10 +3,7 @@ using ArchitectureLayer.Architecture;
 using DD.SysDev.Architecture;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Mementos;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Construction;
-using ParametersManager.Valorizations.Validations;
 
 namespace Atv32FactorySettings
 {

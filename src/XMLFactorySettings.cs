@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Xml;
 using DD.SysDev.Architecture;
-using GUILibraryInterfaces.PresentationServices;
 using ArchitectureLayer.Architecture;
 using CommunicationUtilities;
 using Tools;

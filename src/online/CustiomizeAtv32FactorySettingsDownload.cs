@@ -11,7 +11,6 @@ using ATV32DriveV1DeviceServices.Upload;
 
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Values;
 
 namespace Atv32FactorySettings.online
 {
@@ -66,6 +65,17 @@ namespace Atv32FactorySettings.online
         }
 
         #region DownLoad functions
+        /// <summary>
+        /// Transfers each of the drive's configuration files to the drive at _DestinationAddress.
+        /// Answers { result, null }.
+        /// </summary>
+        private object[] TransfertDeviceConfiguration(object[] arguments)
+        {
+            IList<FileId> fileIds = (FileId[])Enum.GetValues(typeof(FileId));
+            bool result = DownloadFilesManager(fileIds, CommunicationUtilities._DestinationAddress);
+            return new object[] { result, null };
+        }
+
         private bool DownloadFilesManager(IList<FileId> fileIds, byte deviceAddress)
         {
             bool result = false;
