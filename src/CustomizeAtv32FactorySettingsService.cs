@@ -325,8 +325,8 @@ namespace Atv32FactorySettings
                             if (exeServiceResult != null && exeServiceResult.Length > 0 && (bool)exeServiceResult[0])
                             {
                                 ((ISystemDevice)systemDevice).ApplyFactorySettings(XMLFactorySettings._GetFactorySettingXML(XMLFactorySettings.FactorySettingsCopyMode.RestoreRamFromRamTmp));
-                                // If the download fails, the EEPROM copy is skipped, but result is
-                                // then recomputed from the earlier backup result, which was true.
+                                // If the download fails, the EEPROM copy is skipped and the switch
+                                // fails.
                                 result = LaunchDownload(systemDevice);
                                 if (result)
                                 {
@@ -335,7 +335,7 @@ namespace Atv32FactorySettings
                             }
                         }
                     }
-                    result = exeServiceResult != null && exeServiceResult.Length > 0 && (bool)exeServiceResult[0];
+                    result = result && exeServiceResult != null && exeServiceResult.Length > 0 && (bool)exeServiceResult[0];
                 }                
                 if (!result)
                 {
