@@ -28,21 +28,21 @@ namespace Atv32FactorySettings.Tests
             Host.FunctionsManager.DialogBoxShown += Answer;
         }
 
-        /// <summary>Runs the function once, answering its dialogs in order.</summary>
-        public void Run(params string[] dialogAnswers)
+        /// <summary>Queues the answers to the next dialogs.</summary>
+        public void Expect(params string[] dialogAnswers)
         {
             foreach (string answer in dialogAnswers)
             {
                 answers.Enqueue(answer);
             }
-            Host.Service.Run();
-            Assert.Empty(answers);
         }
 
-        public object[] Show(string id, params object[] userData)
+        /// <summary>Runs the function once, answering its dialogs in order.</summary>
+        public void Run(params string[] dialogAnswers)
         {
-            answers.Enqueue("OK");
-            return Host.FunctionsManager.DisplayComplexDialogBox(id, userData);
+            Expect(dialogAnswers);
+            Host.Service.Run();
+            Assert.Empty(answers);
         }
 
         private void Answer(string id, PSDialogBoxStandard dialog)
