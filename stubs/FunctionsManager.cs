@@ -91,12 +91,9 @@ namespace DD.FM.Architecture
 
         protected FunctionService(string serviceId, string functionModelId, IArchitectureElement serviceOwner)
         {
-            ServiceId = serviceId;
             this.functionModelId = functionModelId;
             kernel = serviceOwner.Kernel;
         }
-
-        public string ServiceId { get; private set; }
 
         public virtual bool BeforeRun(params object[] arguments)
         {
