@@ -114,7 +114,8 @@ namespace Protocol.ProtocolComServices
             Print("close download", true);
         }
 
-        private static ushort Word(byte[] data, int index)
+        /// <summary>The word at index, high byte first.</summary>
+        public static ushort Word(byte[] data, int index)
         {
             return (ushort)((data[index] << 8) | data[index + 1]);
         }
@@ -171,7 +172,7 @@ namespace Protocol.ProtocolComServices
                     bool written = true;
                     for (int i = 0; i < (byte)arguments[1] && written; i++)
                     {
-                        written = Drive.Write(address + (uint)i, (ushort)((data[2 * i] << 8) | data[2 * i + 1]));
+                        written = Drive.Write(address + (uint)i, Drive.Word(data, 2 * i));
                     }
                     return new object[] { written };
 

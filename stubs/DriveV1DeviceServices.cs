@@ -72,13 +72,8 @@ namespace ATV32DriveV1DeviceServices.Upload
             owner = (DeviceBrick)serviceOwner;
             kernel = owner.Kernel;
             deviceModel = owner.DeviceModel;
-            IDeviceBrick root = owner;
-            while (root.ParentDevice != null)
-            {
-                root = root.ParentDevice;
-            }
-            systemDeviceBrick = root as SystemDeviceBrick;
-            drive = root.ProtocolsManager.Drive;
+            systemDeviceBrick = owner.RootDevice as SystemDeviceBrick;
+            drive = owner.RootDevice.ProtocolsManager.Drive;
             iocConnection = new IocConnection(drive);
             owner.AddSynchronousService(serviceId, LaunchDownload);
         }

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using DD.SysDev.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Models;
 using ParametersManager.Valorizations.Parameters;
@@ -242,12 +241,7 @@ namespace ATV32ParametersManager
             {
                 IParameter parameter = (IParameter)arguments[0];
                 ushort value = Convert.ToUInt16(parameter.GetAttribute("Value").Value);
-                IDeviceBrick root = device;
-                while (root.ParentDevice != null)
-                {
-                    root = root.ParentDevice;
-                }
-                return root.ProtocolsManager.ExecuteCommunicationService("IocWriteObject", new object[] { parameter.Address, (byte)1,
+                return device.RootDevice.ProtocolsManager.ExecuteCommunicationService("IocWriteObject", new object[] { parameter.Address, (byte)1,
                     new byte[] { (byte)(value >> 8), (byte)value }, (byte)1, (byte)0, WriteSynchronizedParameterServiceId });
             });
         }

@@ -48,6 +48,20 @@ namespace DD.SysDev.Device
         public ProtocolsManager ProtocolsManager { get; set; }
         public DeviceModel DeviceModel { get; private set; }
 
+        /// <summary>The top of the device tree this device is in.</summary>
+        public IDeviceBrick RootDevice
+        {
+            get
+            {
+                IDeviceBrick root = this;
+                while (root.ParentDevice != null)
+                {
+                    root = root.ParentDevice;
+                }
+                return root;
+            }
+        }
+
         public void AddSubDevice(DeviceBrick device)
         {
             device.ParentDevice = this;

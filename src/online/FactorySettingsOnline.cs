@@ -78,6 +78,20 @@ namespace DD.ATV32DR.Communications.Devices.DeviceServices.FactorySettings
         }
 
         /// <summary>
+        /// The words as the drive takes them, each high byte first.
+        /// </summary>
+        private static byte[] HighByteFirst(params ushort[] words)
+        {
+            byte[] data = new byte[2 * words.Length];
+            for (int i = 0; i < words.Length; i++)
+            {
+                data[2 * i] = Utilities.GetMostSignificantByte(words[i]);
+                data[2 * i + 1] = Utilities.GetLeastSignificantByte(words[i]);
+            }
+            return data;
+        }
+
+        /// <summary>
         /// Writes CGTY on the drive through its object service, the value high byte first.
         /// </summary>
         private class WriteCGTYParameter : IFactorySettingsRequest
@@ -90,7 +104,7 @@ namespace DD.ATV32DR.Communications.Devices.DeviceServices.FactorySettings
 
             public WriteCGTYParameter(ushort value)
             {
-                dataToWrite = new byte[] { Utilities.GetMostSignificantByte(value), Utilities.GetLeastSignificantByte(value) };
+                dataToWrite = HighByteFirst(value);
             }
 
             public object[] ExecuteRequest(IDeviceBrick systemDevice)
@@ -149,10 +163,7 @@ namespace DD.ATV32DR.Communications.Devices.DeviceServices.FactorySettings
 
             public CopyConfiguration(ushort source, ushort destination)
             {
-                dataToWrite = new byte[] {
-                    Utilities.GetMostSignificantByte(source), Utilities.GetLeastSignificantByte(source),
-                    Utilities.GetMostSignificantByte(destination), Utilities.GetLeastSignificantByte(destination),
-                    Utilities.GetMostSignificantByte(Utilities._AllParametersMask), Utilities.GetLeastSignificantByte(Utilities._AllParametersMask) };
+                dataToWrite = HighByteFirst(source, destination, Utilities._AllParametersMask);
             }
 
             public object[] ExecuteRequest(IDeviceBrick systemDevice)
