@@ -457,25 +457,6 @@ namespace Atv32FactorySettings
 
         #endregion
 
-        #region Disposing
-
-        /// <summary>
-        /// Cleans up any resources being used.
-        /// </summary>
-        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                if (this.components != null)
-                {
-                    this.components.Dispose();
-                }
-            }
-            base.Dispose(disposing);
-        }
-        #endregion
-
         #region Private Methods
 
         /// <summary>
@@ -516,7 +497,6 @@ namespace Atv32FactorySettings
             this.ResumeLayout(false);
 
         }
-        private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label lblCustomizeFactorySettings;
         private System.Windows.Forms.RadioButton rbSchFactorySettings;
         private System.Windows.Forms.RadioButton rbOEMFactorySettings;
