@@ -152,7 +152,7 @@ namespace Atv32FactorySettings
 
         /// <summary>
         /// Returns true only when the user confirms. Choosing the standard mode after OEM was
-        /// active needs an extra confirmation and clears bModifyOEM. Choosing OEM shows a
+        /// active needs an extra confirmation, which clears bModifyOEM. Choosing OEM shows a
         /// first-time confirmation, or the modify screen when OEM was already chosen. Any other
         /// screen result returns false.
         /// </summary>
@@ -168,7 +168,7 @@ namespace Atv32FactorySettings
                 if (bModifyOEM)
                 {                   
                     bOk = (ConfirmSchFactorySettingsScreen.ShowModal(kernel, new object[0]) == ConfirmSchFactorySettingsScreen.ModalResult.mrOk);
-                    bModifyOEM = false;
+                    bModifyOEM = !bOk;
                 }
                 else
                 {
@@ -179,8 +179,8 @@ namespace Atv32FactorySettings
             {
                 if(bModifyOEM == false)
                 {
-                    bModifyOEM = true;
                     bOk = (ConfirmOEMFactorySettingsScreen.ShowModal(kernel, new object[0]) == ConfirmOEMFactorySettingsScreen.ModalResult.mrOk);
+                    bModifyOEM = bOk;
                 }
                 else
                 {
@@ -410,23 +410,28 @@ namespace Atv32FactorySettings
                     ATV32ParametersManager.ATV32ParametersManagerBrick pmb = pmBrick as ATV32ParametersManager.ATV32ParametersManagerBrick;
                     if(pmb.DisableConsistency())
                     {                        
-                        ((ISystemDevice)systemDevice).ApplyFactorySettings(XMLFactorySettings._GetFactorySettingXML(XMLFactorySettings.FactorySettingsCopyMode.SaveAsOEMFactorySettings));
-                        // Re-reads the mode. If applying the settings turned it back to CUS, OEM
-                        // is set again and the save is repeated.
-                        if (factorySettingsModeAttribute.AsString().Equals("CUS"))
+                        try
                         {
-                            factorySettingsModeAttribute.ChangeFromString(this, "OEM");
                             ((ISystemDevice)systemDevice).ApplyFactorySettings(XMLFactorySettings._GetFactorySettingXML(XMLFactorySettings.FactorySettingsCopyMode.SaveAsOEMFactorySettings));
+                            // Re-reads the mode. If applying the settings turned it back to CUS, OEM
+                            // is set again and the save is repeated.
+                            if (factorySettingsModeAttribute.AsString().Equals("CUS"))
+                            {
+                                factorySettingsModeAttribute.ChangeFromString(this, "OEM");
+                                ((ISystemDevice)systemDevice).ApplyFactorySettings(XMLFactorySettings._GetFactorySettingXML(XMLFactorySettings.FactorySettingsCopyMode.SaveAsOEMFactorySettings));
+                            }
+                            XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.SaveAsOEMFactorySettingsMyMenu);
+                            XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.SaveAsOEMFactorySettingsVisibility);
+                            ((ISystemDevice)systemDevice).ApplyFactorySettings(XMLFactorySettings._GetFactorySettingXML(XMLFactorySettings.FactorySettingsCopyMode.OEMFactorySettingsActive));
+                            XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.OEMFactorySettingsActiveMyMenu);
+                            XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.OEMFactorySettingsActiveVisibility);
+                            bOk = true;
                         }
-                        XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.SaveAsOEMFactorySettingsMyMenu);
-                        XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.SaveAsOEMFactorySettingsVisibility);
-                        ((ISystemDevice)systemDevice).ApplyFactorySettings(XMLFactorySettings._GetFactorySettingXML(XMLFactorySettings.FactorySettingsCopyMode.OEMFactorySettingsActive));
-                        XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.OEMFactorySettingsActiveMyMenu);
-                        XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.OEMFactorySettingsActiveVisibility);
-                        bOk = true;
-                        // Consistency is re-enabled only on the success path. An exception thrown
-                        // between Disable and Enable leaves it disabled.
-                        pmb.EnableConsistency();
+                        finally
+                        {
+                            // Consistency is re-enabled even when a step above throws.
+                            pmb.EnableConsistency();
+                        }
                     }
                     else
                     {
@@ -458,18 +463,24 @@ namespace Atv32FactorySettings
                     ATV32ParametersManager.ATV32ParametersManagerBrick pmb = pmBrick as ATV32ParametersManager.ATV32ParametersManagerBrick;
                     if (pmb.DisableConsistency())
                     {
-                        // The mode attribute is set to CUS and the =S= exclusion group is copied
-                        // into the live group before the active-settings XML is applied.
-                        factorySettingsModeAttribute.ChangeFromString(this, "CUS");
-                        ParametersManager.Valorizations.Attributes.IAttribute atrFs = pmBrick.GetElement(FACTORYSETTINGSEXCLUSIONGROUPFS) as ParametersManager.Valorizations.Attributes.IAttribute;
-                        string atrFscus = ((ParametersManager.Valorizations.Attributes.IAttribute)pmBrick.GetElement(FACTORYSETTINGSEXCLUSIONGROUPCUS)).AsString();
-                        atrFs.ChangeFromString(this, atrFscus);
-                       
-                        ((ISystemDevice)systemDevice).ApplyFactorySettings(XMLFactorySettings._GetFactorySettingXML(XMLFactorySettings.FactorySettingsCopyMode.ZallanexFactorySettingsActive));
-                        XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.ZallanexFactorySettingsActiveMyMenu);
-                        XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.ZallanexFactorySettingsActiveVisibility);
-                        bOk = true;
-                        pmb.EnableConsistency();
+                        try
+                        {
+                            // The mode attribute is set to CUS and the =S= exclusion group is copied
+                            // into the live group before the active-settings XML is applied.
+                            factorySettingsModeAttribute.ChangeFromString(this, "CUS");
+                            ParametersManager.Valorizations.Attributes.IAttribute atrFs = pmBrick.GetElement(FACTORYSETTINGSEXCLUSIONGROUPFS) as ParametersManager.Valorizations.Attributes.IAttribute;
+                            string atrFscus = ((ParametersManager.Valorizations.Attributes.IAttribute)pmBrick.GetElement(FACTORYSETTINGSEXCLUSIONGROUPCUS)).AsString();
+                            atrFs.ChangeFromString(this, atrFscus);
+                           
+                            ((ISystemDevice)systemDevice).ApplyFactorySettings(XMLFactorySettings._GetFactorySettingXML(XMLFactorySettings.FactorySettingsCopyMode.ZallanexFactorySettingsActive));
+                            XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.ZallanexFactorySettingsActiveMyMenu);
+                            XMLFactorySettings.ApplyFactorySettings(systemDevice, XMLFactorySettings.FactorySettingsCopyMode.ZallanexFactorySettingsActiveVisibility);
+                            bOk = true;
+                        }
+                        finally
+                        {
+                            pmb.EnableConsistency();
+                        }
                     }
                     else
                     {
