@@ -35,6 +35,7 @@ namespace Atv32FactorySettingsExample
         public readonly FunctionsManagerBrick FunctionsManager = new FunctionsManagerBrick();
         public readonly EnumAttribute<short> Cgty = new EnumAttribute<short>(new Dictionary<string, short> { { "CUS", 0 }, { "OEM", 10 } }, 0);
         public readonly Int16Attribute Progress = new Int16Attribute(0);
+        public readonly StringAttribute CurrentOperation = new StringAttribute("");
         public readonly FunctionService Service;
 
         public Host()
@@ -56,7 +57,7 @@ namespace Atv32FactorySettingsExample
 
             SystemDevice.ExtraDataParametersManager.Elements[StatusBarPath + "ProgressAction_Area|ATB#progressBar.Value"] = Progress;
             SystemDevice.ExtraDataParametersManager.Elements[StatusBarPath + "WarningMessage_Area|ATB#label.Text"] = new StringAttribute("");
-            SystemDevice.ExtraDataParametersManager.Elements[StatusBarPath + "CurrentOperation_Area|ATB#label.Text"] = new StringAttribute("");
+            SystemDevice.ExtraDataParametersManager.Elements[StatusBarPath + "CurrentOperation_Area|ATB#label.Text"] = CurrentOperation;
             foreach (FileId file in Enum.GetValues(typeof(FileId)))
             {
                 DriveDevice.DeviceModel.Files[file.ToString()] = Encoding.ASCII.GetBytes(file + " of the drive");

@@ -14,6 +14,7 @@ namespace Atv32FactorySettingsExample
             Host host = new Host();
             host.Drive.Connected = true;
             host.Progress.Changed += delegate { Console.WriteLine("[status bar] progress " + host.Progress.Value); };
+            host.CurrentOperation.Changed += delegate { Console.WriteLine("[status bar] operation \"" + host.CurrentOperation.Value + "\""); };
 
             Form window = new Form { Text = "Drive configuration", ClientSize = new Size(300, 100) };
             Button run = new Button { Text = "Customize factory settings", Location = new Point(16, 16), AutoSize = true };

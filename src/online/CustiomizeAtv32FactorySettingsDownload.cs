@@ -37,7 +37,7 @@ namespace Atv32FactorySettings.online
 
         #region constructors
         /// <summary>
-        /// NotifyProgress dereferences the progress bar attribute, so downloads require
+        /// NotifyProgress dereferences the progress bar and label attributes, so downloads require
         /// systemDeviceBrick to be set when this runs.
         /// </summary>
         public CustiomizeAtv32FactorySettingsDownload(IDeviceBrick serviceOwner) :
@@ -148,14 +148,16 @@ namespace Atv32FactorySettings.online
                 current++;
             }
 
-            // Current 0 of 100 gives 0, so the bar is cleared on success and on failure alike.
+            // Current 0 of 100 gives 0, so the bar and the label are cleared on success and on
+            // failure alike.
             NotifyProgress(" ", 100, 0);
 
             return result;
         }
         /// <summary>
-        /// Integer percentage, truncated: 2 of 3 gives 66. Current at or above total gives 100,
-        /// which also avoids dividing by a zero total.
+        /// Shows the title in the current-operation label and the integer percentage, truncated, in
+        /// the progress bar: 2 of 3 gives 66. Current at or above total gives 100, which also
+        /// avoids dividing by a zero total.
         /// </summary>
         private void NotifyProgress(string title, int total, int current)
         {
@@ -170,6 +172,7 @@ namespace Atv32FactorySettings.online
             }
             
             progressBarValueAttribute.ChangeFromString(this, progressValue.ToString());
+            currentOperationLabelAttribute.ChangeFromString(this, title);
         }
         #endregion
     }
