@@ -273,7 +273,7 @@ namespace Atv32FactorySettings
                                     // them, which changes their byte order. OEM is written only
                                     // when the value read is 0.
                                     Array.Reverse((Array)((byte[])exeServiceResult[1]));
-                                    if (BitConverter.ToUInt16((byte[])exeServiceResult[1], 0) == 0)
+                                    if (BitConverter.ToUInt16((byte[])exeServiceResult[1], 0) == CommunicationUtilities._ZallanexModeValue)
                                     {                                                        
 
                                         exeServiceResult = factorySettingsOnline.ExecuteFactorySettingsService(FactorySettingsOnline.FactorySettingsOnlineMode.SetCGTYParameterOEM);                                    

@@ -39,11 +39,11 @@ namespace Atv32FactorySettings
             switch (factoryMode)
             {
                 case FactorySettingsMode.ZallanexMode:
-                    Value = 64;
+                    Value = CommunicationUtilities._FCS_SCH;
                     break;
 
                 case FactorySettingsMode.OEMMode:
-                    Value = 71;
+                    Value = CommunicationUtilities._FCS_OEM;
                     break;
 
                 default:

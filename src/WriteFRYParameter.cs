@@ -33,7 +33,7 @@ namespace Atv32FactorySettings
             pmBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(MODEL_PATH);            
             // Unlike the FCS request, the value does not depend on a mode, so every instance
             // writes 1.
-            Value = 1;
+            Value = CommunicationUtilities._FRY;
         }
 
         public object[] ExecuteRequest(IDeviceBrick owner)

@@ -33,7 +33,7 @@ namespace Atv32FactorySettings
             this.systemDevice = systemDevice;
             pmBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(MODEL_PATH);
             // The value is fixed for every instance; no mode is involved.
-            Value = 3;
+            Value = CommunicationUtilities._SCS;
         }
 
         public object[] ExecuteRequest(IDeviceBrick owner)

@@ -39,7 +39,7 @@ namespace Atv32FactorySettings.src.online
                     // _ActionId, string
 
                     result = systemDevice.ProtocolsManager.ExecuteCommunicationService(_ReadObjectCommunicationServiceId,
-                        new object[] { 1506u, _NbObject, _TotalObjectsSize,
+                        new object[] { CommunicationUtilities._EEPSParameterAddress, _NbObject, _TotalObjectsSize,
                           (byte)1, (byte)0, _ActionId });
                 }
                 finally
@@ -74,7 +74,7 @@ namespace Atv32FactorySettings.src.online
                     // _ActionId, string
 
                     result = systemDevice.ProtocolsManager.ExecuteCommunicationService(_ReadObjectCommunicationServiceId,
-                        new object[] { 1506u, _NbObject, _TotalObjectsSize,
+                        new object[] { CommunicationUtilities._EEPSParameterAddress, _NbObject, _TotalObjectsSize,
                           (byte)1, (byte)0, _ActionId });
                 }
                 finally

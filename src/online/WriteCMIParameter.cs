@@ -25,7 +25,7 @@ namespace Atv32FactorySettings.src.online
         private object[] CommService(IDeviceBrick systemDevice)
         {
             return systemDevice.ProtocolsManager.ExecuteCommunicationService(_WriteObjectCommunicationServiceId,
-                                                              new object[] { 8504u, _NbObjects,
+                                                              new object[] { CommunicationUtilities._CMIParameterAddress, _NbObjects,
                                                               dataToWrite, (byte)1,
                                                                   (byte)0, _WriteCMIActionId });
         }
@@ -36,7 +36,7 @@ namespace Atv32FactorySettings.src.online
         public object[] ExecuteRequest(IDeviceBrick systemDevice)
         {
             return systemDevice.ProtocolsManager.ExecuteCommunicationService(_WriteObjectCommunicationServiceId,
-                                                              new object[] { 8504u, _NbObjects,
+                                                              new object[] { CommunicationUtilities._CMIParameterAddress, _NbObjects,
                                                               dataToWrite, (byte)1,
                                                                   (byte)0, _WriteCMIActionId });
         }        
