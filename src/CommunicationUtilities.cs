@@ -31,7 +31,7 @@ namespace Atv32FactorySettings
         /// <summary>
         /// Derived from _DestinationAddress, so the two always hold the same value.
         /// </summary>
-        public const byte _DestinationAddressMessaging = (byte)_DestinationAddress;
+        public const byte _DestinationAddressMessaging = _DestinationAddress;
         public const byte _PortId = 0;
 
         public const ushort _ZallanexModeValue = 0;

@@ -272,7 +272,7 @@ namespace Atv32FactorySettings
                                     // The raw CGTY bytes are reversed before BitConverter reads
                                     // them, which changes their byte order. OEM is written only
                                     // when the value read is 0.
-                                    Array.Reverse((Array)((byte[])exeServiceResult[1]));
+                                    Array.Reverse((byte[])exeServiceResult[1]);
                                     if (BitConverter.ToUInt16((byte[])exeServiceResult[1], 0) == CommunicationUtilities._ZallanexModeValue)
                                     {                                                        
 
@@ -343,7 +343,7 @@ namespace Atv32FactorySettings
                     messageType = DialogMessageType.Error;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 result = false;                   
             }
@@ -377,7 +377,7 @@ namespace Atv32FactorySettings
                     result &= (LaunchDownload(subdevice));
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 result = false;
             }
@@ -445,7 +445,7 @@ namespace Atv32FactorySettings
                     messageType = DialogMessageType.Error;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 bOk = false;
             }
@@ -494,7 +494,7 @@ namespace Atv32FactorySettings
                     messageType = DialogMessageType.Error;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 bOk = false;
             }

@@ -51,7 +51,7 @@ namespace Atv32FactorySettings
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 result = ModalResult.mrError;
             }
@@ -222,7 +222,7 @@ namespace Atv32FactorySettings
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 result = ModalResult.mrError;
             }
@@ -395,7 +395,7 @@ namespace Atv32FactorySettings
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 result = ModalResult.mrError;
             }

@@ -35,7 +35,7 @@ namespace Atv32FactorySettings
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 result = ModalResult.mrError;
             }

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using GUILibraryInterfaces.DialogBox;
 using ArchitectureLayer.Architecture;
@@ -68,15 +67,15 @@ namespace Atv32FactorySettings
                         // already shown.
                         if ((DialogMessageType)userData[1] == DialogMessageType.Information)
                         {
-                            resultPictureBox.Image = (Image)Properties.Resources.info;
+                            resultPictureBox.Image = Properties.Resources.info;
                         }
                         else if ((DialogMessageType)userData[1] == DialogMessageType.Warning)
                         {
-                            resultPictureBox.Image = (Image)Properties.Resources.Warning;
+                            resultPictureBox.Image = Properties.Resources.Warning;
                         }
                         else if ((DialogMessageType)userData[1] == DialogMessageType.Error)
                         {
-                            resultPictureBox.Image = (Image)Properties.Resources.error;
+                            resultPictureBox.Image = Properties.Resources.error;
                         }
                     }
                 }

@@ -78,14 +78,6 @@ namespace Atv32FactorySettings
             if (subDevice != null)
             {
                 result = kernel.ServicesManager.ExecuteInternalService(WRITE_PARAM_SYNCHRO_SERVICE_ID, subDevice, new object[] { paramFCS });
-
-                if (result != null && result.Length > 0)
-                {
-                    if (result[0].GetType() == typeof(bool))
-                    {
-                        bool resultOk = (bool)result[0];
-                    }
-                }
             }
 
             // Returns the raw service result, or null when no sub-device offers the service.

@@ -103,13 +103,13 @@ namespace Atv32FactorySettings.online
         {
             bool result = true;
             string progressTitle = resources.GetString("DownloadParameters");
-            uint current = 1;
-            uint total = (uint)fileIds.Count;
+            int current = 1;
+            int total = fileIds.Count;
 
             if (total > 0)
             {
                 // Shows 1 of total before any transfer, e.g. 4 files gives 25%.
-                NotifyProgress(progressTitle, (int)total, 1);
+                NotifyProgress(progressTitle, total, 1);
             }
             foreach (FileId fileId in fileIds)
             {
@@ -144,7 +144,7 @@ namespace Atv32FactorySettings.online
                 }
 
                 // After each file, 4 files give 25, 50, 75, 100.
-                NotifyProgress(progressTitle, (int)total, (int)current);
+                NotifyProgress(progressTitle, total, current);
                 current++;
             }
 

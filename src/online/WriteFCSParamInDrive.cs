@@ -1,4 +1,3 @@
-using ArchitectureLayer.Services;
 using DD.SysDev.Architecture;
 using ParametersManager.Architecture;
 using SystemDevice.Architecture;
@@ -95,7 +94,7 @@ namespace Atv32FactorySettings.src.online
 				// The parameter object itself is passed, so the drive receives the value set just
 				// above.
 				resultsToReturn = kernel.ServicesManager.ExecuteInternalService(WRITE_PARAM_SYNCHRO_SERVICE_ID,
-				                                                                (IServiceOwner)device, new object[]{paramFCS});
+				                                                                device, new object[]{paramFCS});
 			}
 
 			return resultsToReturn;

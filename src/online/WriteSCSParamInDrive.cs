@@ -2,7 +2,6 @@ using System;
 using DD.SysDev.Architecture;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
-using ArchitectureLayer.Services;
 using ArchitectureLayer.Architecture;
 
 namespace Atv32FactorySettings.src.online
@@ -62,15 +61,7 @@ namespace Atv32FactorySettings.src.online
             if (ServiceProvider != null)
             {
                 parametersOut = kernel.ServicesManager.ExecuteInternalService(WRITE_PARAM_SYNCHRO_SERVICE_ID, 
-                    (IServiceOwner)ServiceProvider, new Object[] { paramSCS });
-
-                if (!(parametersOut == null || (parametersOut.Length == 0)))
-                {
-                    if (parametersOut[0].GetType() == typeof(bool)) 
-                    {
-                         bool result = (bool)parametersOut[0];
-                    }
-                }
+                    ServiceProvider, new Object[] { paramSCS });
             }
 
             return parametersOut;
